@@ -264,7 +264,7 @@ namespace SelmeNex
 
             if (_autoModeKey != null)
             {
-                DashboardNetworkTable.PutNumber(_autoModeKey, autoMode);
+                DashboardNetworkTable.PutNumber(_autoModeKey, Convert.ToDouble(autoMode));
             }
 
             try

@@ -217,7 +217,7 @@ namespace SelmeNex
             // Settings are saved first, so the new instance builds the newly chosen season page.
             // This copy then closes.
             Process process = new Process();
-            string cb = Assembly.GetEntryAssembly().GetName().CodeBase;
+            string cb = Assembly.GetEntryAssembly().Location;
             process.StartInfo = new ProcessStartInfo(cb);
             process.Start();
             Close();
