@@ -31,6 +31,7 @@ namespace SelmeNex
         private object _lockRequest = new object();
         private HttpWebRequest _request = null;
         private Image _frame = null;
+        private string _lastStatus = null;
         private ThunderVision _thunderVision = new ThunderVision();
 
         public void Start(string ipAddress, int port, TextBox statusTextBox, bool flip, VisionDelegate visionDelegate)
@@ -115,7 +116,7 @@ namespace SelmeNex
                 try
                 {
                     using (WebResponse response = request.GetResponse())
-                    using (Stream stream = response.GetResponseStream())
+                    using (Stream stream = new BufferedStream(response.GetResponseStream()))
                     {
                         Status("Camera connected: " + url);
                         byte[] jpeg;
@@ -137,6 +138,16 @@ namespace SelmeNex
                     }
                 }
                 CloseStream();
+                if (IsHandleCreated)
+                {
+                    BeginInvoke((MethodInvoker)delegate
+                    {
+                        if (_connected)
+                        {
+                            SetImage(Resources.CameraOn);
+                        }
+                    });
+                }
                 for (int i = 0; i < 10 && _connected && !_stop; i++)
                 {
                     Thread.Sleep(100);
@@ -261,14 +272,22 @@ namespace SelmeNex
             }
         }
 
+        // One line per change: a line the same as the last one, such as each retry's error, is
+        // not repeated.
         private void Status(string line)
         {
-            if (_statusTextBox == null || !_statusTextBox.IsHandleCreated)
+            if (_statusTextBox == null || !_statusTextBox.IsHandleCreated || line == _lastStatus)
             {
                 return;
             }
+            _lastStatus = line;
             _statusTextBox.BeginInvoke((MethodInvoker)delegate
             {
+                // The dashboard may have replaced the text with an error that has no line end.
+                if (_statusTextBox.TextLength > 0 && !_statusTextBox.Text.EndsWith("\n"))
+                {
+                    _statusTextBox.AppendText("\r\n");
+                }
                 _statusTextBox.AppendText(line + "\r\n");
             });
         }
