@@ -15,13 +15,13 @@ namespace SelmeNex.Tests
     /// </summary>
     public class Robot : IDisposable
     {
-        private readonly Process _server;
+        public readonly Process Server;
 
         public Robot()
         {
             ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + typeof(FormMain).Assembly.Location + "\" -RunAsServer");
             start.UseShellExecute = false;
-            _server = Process.Start(start);
+            Server = Process.Start(start);
             Stopwatch watch = Stopwatch.StartNew();
             while (true)
             {
@@ -31,7 +31,7 @@ namespace SelmeNex.Tests
                 }
                 catch (SocketException)
                 {
-                    if (watch.ElapsedMilliseconds > 30000 || _server.HasExited) throw;
+                    if (watch.ElapsedMilliseconds > 30000 || Server.HasExited) throw;
                     System.Threading.Thread.Sleep(200);
                 }
             }
@@ -39,8 +39,8 @@ namespace SelmeNex.Tests
 
         public void Dispose()
         {
-            _server.Kill();
-            _server.WaitForExit(5000);
+            if (!Server.HasExited) Server.Kill();
+            Server.WaitForExit(5000);
         }
 
         // Opens the Settings tab and shows its hidden "Network Table" group, as a double-click on
@@ -51,13 +51,15 @@ namespace SelmeNex.Tests
             if (!Ui.Field<GroupBox>(form, "groupBoxNetTbl").Visible) Ui.Call(form, "panelNetTbl_DoubleClick", null, EventArgs.Empty);
         }
 
-        // Connects the dashboard to the robot copy the way a user does on the Settings tab.
+        // Connects the dashboard to the robot copy the way a user does on the Settings tab, then
+        // goes back to the season page.
         public static void Connect(FormMain form)
         {
             ShowNetworkTable(form);
             Ui.Field<Button>(form, "buttonClient").PerformClick();
             Panel connected = Ui.Field<Panel>(Ui.Field<FormBase>(form, "_formBase"), "panelConnected");
             Ui.WaitFor(() => connected.BackColor == Color.Green);
+            Ui.Field<TabControl>(form, "tabControlDashboard").SelectedIndex = 0;
         }
 
         public void Put(string key, string value)

@@ -49,6 +49,7 @@ namespace SelmeNex.Tests
                 Assert.Equal("Table not initialized", Ui.Messages.Last());
 
                 Robot.Connect(form);
+                Robot.ShowNetworkTable(form);
                 Ui.Field<TextBox>(form, "textBoxStringName").Text = "team_name";
                 Ui.Field<TextBox>(form, "textBoxStringValue").Text = "Thunder";
                 Ui.Field<Button>(form, "buttonStringAdd").PerformClick();

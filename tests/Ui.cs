@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Configuration;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
@@ -14,53 +16,79 @@ using SelmeNex.Properties;
 namespace SelmeNex.Tests
 {
     /// <summary>
-    /// Starts the program as its users do, through Program.Main, on a UI thread of its own, and
-    /// runs a test on its window once it is shown; the window is closed after. Message boxes are
-    /// closed and their texts kept; other modal dialogs go to Dialog. Also reaches the forms'
-    /// private controls and handlers.
+    /// Starts the program as its users do, through Program.Main, and runs a test on its window
+    /// once it is shown; the window is closed after. Every run is on the same UI thread, so work
+    /// that an earlier window left behind still ends there. Message boxes are closed and their
+    /// texts kept; other modal dialogs go to Dialog. Also reaches the forms' private controls and
+    /// handlers.
     /// </summary>
     static class Ui
     {
         public static List<string> Messages = new List<string>();
         public static Action<Form> Dialog = null;
+        private static readonly BlockingCollection<Action> _work = new BlockingCollection<Action>();
+        private static Thread _thread = null;
 
-        public static void Run(Action<FormMain> body)
+        public static void Run(Action<FormMain> body, bool freshSettings = true)
         {
-            Exception error = null;
-            Thread thread = new Thread(() =>
+            if (_thread == null)
             {
-                FreshStart();
-                System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
-                timer.Tick += (s, e) => AnswerDialogs();
-                timer.Start();
-                EventHandler idle = null;
-                idle = (s, e) =>
+                _thread = new Thread(() =>
                 {
-                    FormMain form = Application.OpenForms.OfType<FormMain>().FirstOrDefault();
-                    if (form == null || !form.Visible) return;
-                    Application.Idle -= idle;
+                    SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                    foreach (Action work in _work.GetConsumingEnumerable()) work();
+                });
+                _thread.IsBackground = true;
+                _thread.SetApartmentState(ApartmentState.STA);
+                _thread.Start();
+            }
+            Messages.Clear();
+            Dialog = null;
+            Exception error = null;
+            bool ran = false;
+            using (ManualResetEvent done = new ManualResetEvent(false))
+            {
+                _work.Add(() =>
+                {
+                    System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+                    timer.Tick += (s, e) => AnswerDialogs();
+                    timer.Start();
+                    EventHandler idle = null;
+                    idle = (s, e) =>
+                    {
+                        FormMain form = Application.OpenForms.OfType<FormMain>().FirstOrDefault();
+                        if (form == null || !form.Visible) return;
+                        Application.Idle -= idle;
+                        ran = true;
+                        try
+                        {
+                            body(form);
+                        }
+                        catch (Exception ex)
+                        {
+                            error = ex;
+                        }
+                        if (!form.IsDisposed) form.Close();
+                    };
                     try
                     {
-                        body(form);
+                        FreshStart(freshSettings);
+                        Application.Idle += idle;
+                        // The first program run in this domain becomes its entry assembly, as in
+                        // a copy started with mono.
+                        AppDomain.CurrentDomain.ExecuteAssembly(typeof(FormMain).Assembly.Location);
                     }
                     catch (Exception ex)
                     {
                         error = ex;
                     }
-                    if (!form.IsDisposed) form.Close();
-                };
-                Application.Idle += idle;
-                // The first program run in this domain becomes its entry assembly, as in a copy
-                // started with mono.
-                AppDomain.CurrentDomain.ExecuteAssembly(typeof(FormMain).Assembly.Location);
-                timer.Dispose();
-            });
-            Messages.Clear();
-            Dialog = null;
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            thread.Join();
+                    timer.Dispose();
+                    done.Set();
+                });
+                if (!done.WaitOne(120000)) throw new TimeoutException("The test did not end");
+            }
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+            if (!ran) throw new InvalidOperationException("The program's window was not shown");
         }
 
         private static void AnswerDialogs()
@@ -74,9 +102,11 @@ namespace SelmeNex.Tests
                 }
                 else if (form.Modal && Dialog != null)
                 {
+                    // Answered from the dialog's own message loop, so that a message box it opens
+                    // is closed by the next tick.
                     Action<Form> dialog = Dialog;
                     Dialog = null;
-                    dialog(form);
+                    form.BeginInvoke((MethodInvoker)(() => dialog(form)));
                 }
             }
         }
@@ -133,20 +163,32 @@ namespace SelmeNex.Tests
         }
 
         /// <summary>
-        /// Settings as a first start has them, and a table worker that may start again, as in a
-        /// new copy of the program.
+        /// A table worker that may start again, as in a new copy of the program, and settings as a
+        /// first start has them unless the test keeps them.
         /// </summary>
-        private static void FreshStart()
+        private static void FreshStart(bool freshSettings)
         {
-            Settings.Default.Reset();
-            Settings.Default.Save();
+            if (freshSettings)
+            {
+                foreach (SettingsProperty property in Settings.Default.Properties)
+                {
+                    string value = property.DefaultValue as string;
+                    Settings.Default[property.Name] = string.IsNullOrEmpty(value) || property.PropertyType == typeof(string) ? property.DefaultValue
+                        : TypeDescriptor.GetConverter(property.PropertyType).ConvertFromInvariantString(value);
+                }
+                Settings.Default.Save();
+            }
+            // A closed window's worker ends on its own; then the table's state is that of a new
+            // copy.
             Type table = typeof(DashboardNetworkTable);
-            BackgroundWorker worker = (BackgroundWorker)table.GetField("_bw", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            if (worker != null && (bool)table.GetField("_shutdown", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))
+            BindingFlags flags = BindingFlags.Static | BindingFlags.NonPublic;
+            BackgroundWorker worker = (BackgroundWorker)table.GetField("_bw", flags).GetValue(null);
+            if (worker != null && (bool)table.GetField("_shutdown", flags).GetValue(null))
             {
                 WaitFor(() => !worker.IsBusy);
-                table.GetField("_bw", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-                table.GetField("_shutdown", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+                foreach (string name in new[] { "_bw", "_networkTable", "_tableListener" }) table.GetField(name, flags).SetValue(null, null);
+                foreach (string name in new[] { "_shutdown", "_connected" }) table.GetField(name, flags).SetValue(null, false);
+                foreach (string name in new[] { "_keyNames", "_keysThatAreString" }) ((List<string>)table.GetField(name, flags).GetValue(null)).Clear();
             }
         }
     }
