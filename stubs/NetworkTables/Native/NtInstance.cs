@@ -194,7 +194,7 @@ namespace NetworkTables.Native
                 {
                     return;
                 }
-                StartThread(() => Serve(client, false));
+                StartThread(() => Serve(client));
             }
         }
 
@@ -218,14 +218,14 @@ namespace NetworkTables.Native
                     Thread.Sleep(500);
                     continue;
                 }
-                Serve(client, true);
+                Serve(client);
                 Thread.Sleep(500);
             }
         }
 
         // Sends every entry this side holds, then reads the other side's lines until the
         // connection ends.
-        private void Serve(TcpClient client, bool toServer)
+        private void Serve(TcpClient client)
         {
             Connection connection = new Connection { Client = client };
             try
