@@ -29,7 +29,7 @@ namespace SelmeNex.Tests
         private void StartCapture(FormMain form)
         {
             Robot.Connect(form);
-            Ui.Field<TabControl>(form, "tabControlDashboard").SelectedTab = Ui.Field<TabPage>(form, "tabPageChart");
+            Ui.ShowTab(form, "tabPageChart");
             Ui.Field<Button>(form, "buttonChartStart").PerformClick();
             _robot.Put("arm_plotmin", "0,-10,-10");
             _robot.Put("arm_plotmax", "10,10,10");
@@ -84,7 +84,7 @@ namespace SelmeNex.Tests
             {
                 Ui.Run(form =>
                 {
-                    Ui.Field<TabControl>(form, "tabControlDashboard").SelectedTab = Ui.Field<TabPage>(form, "tabPageChart");
+                    Ui.ShowTab(form, "tabPageChart");
                     Ui.Field<Button>(form, "buttonChartSaveAll").PerformClick();
                     Assert.Equal("There is no plot to save", Ui.Messages.Single());
 

@@ -50,7 +50,7 @@ namespace SelmeNex.Tests
 
         private static ComboBox Ports(FormMain form)
         {
-            Ui.Field<TabControl>(form, "tabControlDashboard").SelectedTab = Ui.Field<TabPage>(form, "tabPageLightsPsoc42xx");
+            Ui.ShowTab(form, "tabPageLightsPsoc42xx");
             ComboBox ports = Ui.Field<ComboBox>(form, "comboBoxComPort");
             Ui.WaitFor(() => ports.Items.Contains(Port));
             return ports;

@@ -53,7 +53,7 @@ namespace SelmeNex.Tests
             int[] before = Copies();
             Ui.Run(form =>
             {
-                Ui.Field<TabControl>(form, "tabControlDashboard").SelectedTab = Ui.Field<TabPage>(form, "tabPageSettings");
+                Ui.ShowTab(form, "tabPageSettings");
                 Ui.Field<ComboBox>(form, "comboBoxYear").SelectedItem = "2016";
                 TextBox team = Ui.Field<TextBox>(form, "textBoxTeam");
                 Assert.Equal("1615", team.Text);

@@ -47,7 +47,7 @@ namespace SelmeNex.Tests
         // the small panel does.
         public static void ShowNetworkTable(FormMain form)
         {
-            Ui.Field<TabControl>(form, "tabControlDashboard").SelectedTab = Ui.Field<TabPage>(form, "tabPageSettings");
+            Ui.ShowTab(form, "tabPageSettings");
             if (!Ui.Field<GroupBox>(form, "groupBoxNetTbl").Visible) Ui.Call(form, "panelNetTbl_DoubleClick", null, EventArgs.Empty);
         }
 

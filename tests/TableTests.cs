@@ -83,7 +83,7 @@ namespace SelmeNex.Tests
                 Assert.Equal(new[] { "Arm_Name_e=left", "Arm_Speed_e=5", "=", "Auto_Mode=0", "=", "Drive_L=1", "=", "gyro=ok", "=",
                     "selmenex_auto_start_delay=0", "selmenex_ip=" + _robot.Get("selmenex_ip") }, Rows(form));
 
-                Ui.Field<TabControl>(form, "tabControlDashboard").SelectedTab = Ui.Field<TabPage>(form, "tabPageRoboDebug");
+                Ui.ShowTab(form, "tabPageRoboDebug");
                 Edit(form, "Arm_Name_e", "right");
                 Ui.WaitFor(() => _robot.Get("Arm_Name_e") == "right");
                 Edit(form, "Arm_Speed_e", "7.5");
@@ -105,7 +105,7 @@ namespace SelmeNex.Tests
                 Robot.Connect(form);
                 _robot.Put("arm_speed_e", 5);
                 Ui.WaitFor(() => Rows(form).Contains("arm_speed_e=5"));
-                Ui.Field<TabControl>(form, "tabControlDashboard").SelectedTab = Ui.Field<TabPage>(form, "tabPageRoboDebug");
+                Ui.ShowTab(form, "tabPageRoboDebug");
                 bool stayedOpen = false;
                 Ui.Dialog = dialog =>
                 {

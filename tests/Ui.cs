@@ -132,6 +132,11 @@ namespace SelmeNex.Tests
             }
         }
 
+        public static void ShowTab(FormMain form, string page)
+        {
+            Field<TabControl>(form, "tabControlDashboard").SelectedTab = Field<TabPage>(form, page);
+        }
+
         public static T Field<T>(object target, string name)
         {
             return (T)FindField(target, name).GetValue(target);
