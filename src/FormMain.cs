@@ -168,6 +168,7 @@ namespace SelmeNex
 
         private void Form_FormClosed(object sender, FormClosedEventArgs e)
         {
+            LightsStop();
             DashboardNetworkTable.Stop();
             if (_formBase != null) _formBase.Stop();
             // The child server copy is asked to close its window rather than being killed.
@@ -1267,6 +1268,13 @@ namespace SelmeNex
         {
             labelLightStatus.Text = "";
             labelLightPower.Text = "";
+            // The ports are read here first, so a saved port is chosen at once and not by the
+            // monitor's first report while the read for "none" is still finishing.
+            lock (_lockComList)
+            {
+                _comPorts.Clear();
+                _comPorts.AddRange(SerialPort.GetPortNames());
+            }
             UpdateComPortList();
             // Only one port monitor is ever created. Later calls just refresh the list.
             if (_bwComPorts == null)
@@ -1274,6 +1282,7 @@ namespace SelmeNex
                 _bwComPorts = new BackgroundWorker();
                 _bwComPorts.DoWork += _bwComPorts_DoWork;
                 _bwComPorts.WorkerReportsProgress = true;
+                _bwComPorts.WorkerSupportsCancellation = true;
                 _bwComPorts.ProgressChanged += _bwComPorts_ProgressChanged;
                 _bwComPorts.RunWorkerCompleted += _bwComPorts_RunWorkerCompleted;
                 _bwComPorts.RunWorkerAsync();
@@ -1325,7 +1334,7 @@ namespace SelmeNex
         {
             // monitor COM ports and enable/disable port selection whenever inserted or removed
             BackgroundWorker bw = sender as BackgroundWorker;
-            for (; ; )
+            while (!bw.CancellationPending)
             {
                 string[] ports = SerialPort.GetPortNames();
                 bool updateNeeded = false;
@@ -1349,12 +1358,17 @@ namespace SelmeNex
                     bw.ReportProgress(1);
                 }
 
-                PowerStatus powerStatus = SystemInformation.PowerStatus;
-                if (powerStatus.PowerLineStatus != _powerStatus)
+                try
                 {
-                    _powerStatus = powerStatus.PowerLineStatus;
-                    bw.ReportProgress(2);
+                    PowerStatus powerStatus = SystemInformation.PowerStatus;
+                    if (powerStatus.PowerLineStatus != _powerStatus)
+                    {
+                        _powerStatus = powerStatus.PowerLineStatus;
+                        bw.ReportProgress(2);
+                    }
                 }
+                // Mono has no power status; without this the ports stop being watched.
+                catch (NotImplementedException) { }
 
                 // The ports and power state are polled every 3 seconds.
                 Thread.Sleep(3000);

@@ -52,7 +52,8 @@ namespace SelmeNex.Tests
         {
             Ui.ShowTab(form, "tabPageLightsPsoc42xx");
             ComboBox ports = Ui.Field<ComboBox>(form, "comboBoxComPort");
-            Ui.WaitFor(() => ports.Items.Contains(Port));
+            // As a user can, it chooses only while no read is running.
+            Ui.WaitFor(() => ports.Items.Contains(Port) && ports.Enabled);
             return ports;
         }
 
@@ -82,6 +83,17 @@ namespace SelmeNex.Tests
                 Ports(form).SelectedItem = "none";
                 Ui.WaitFor(() => Ui.Field<Label>(form, "labelLightStatus").Text == "no COM Port selected");
             }, false);
+        }
+
+        [Fact]
+        public void PortsAreWatchedWhileTheProgramRuns()
+        {
+            Ui.Run(form =>
+            {
+                ComboBox ports = Ports(form);
+                Signal("INT");
+                Ui.WaitFor(() => !ports.Items.Contains(Port));
+            });
         }
 
         [Fact]

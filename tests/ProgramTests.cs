@@ -104,14 +104,17 @@ namespace SelmeNex.Tests
             using (Robot robot = new Robot())
             {
                 CameraControl camera = null;
+                BackgroundWorker ports = null;
                 Ui.Run(form =>
                 {
                     Robot.Connect(form);
                     Ui.SetField(form, "_serverProcess", robot.Server);
                     camera = Ui.Field<FormBase>(form, "_formBase").CameraFeed;
+                    ports = Ui.Field<BackgroundWorker>(form, "_bwComPorts");
                 });
                 Assert.True(robot.Server.WaitForExit(10000));
                 Assert.True(Ui.Field<bool>(camera, "_stop"));
+                Assert.True(ports.CancellationPending);
                 Assert.True((bool)Table("_shutdown"));
                 // The worker shuts the table down, which closes its connection.
                 FieldInfo instance = typeof(NetworkTables.NetworkTable).GetField("s_instance", BindingFlags.Static | BindingFlags.NonPublic);
