@@ -661,7 +661,7 @@ namespace SelmeNex
                 // avgWidth still holds the pixel total here, so dividing by band height gives the
                 // average per row. A removed entry is closed up by shifting later ones down, and x
                 // steps back so the shifted entry is tested too.
-                if ((targetInfo[x].avgWidth / (targetInfo[x].bottom - targetInfo[x].top + 1) <= _pixelPerRow) || ((targetInfo[x].bottom - targetInfo[x].top + 1) < _minWidth))
+                if ((targetInfo[x].avgWidth / (targetInfo[x].bottom - targetInfo[x].top + 1) <= _pixelPerRow) || ((targetInfo[x].right - targetInfo[x].left + 1) < _minWidth))
                 {
                     for (i = x + 1; i < targets; ++i)
                     {

@@ -66,6 +66,9 @@ namespace SelmeNex.Tests
             Assert.True(vision.ProcessImage(Frame(new[] { 60, 80, 30, 70 }, new[] { 100, 80, 30, 70 }), 320, 240, Path.Combine(_folder, "gap")));
             Assert.Equal(1, vision.targets);
             Assert.EndsWith("invalidtarget", Report("gap"));
+            // A run narrower than tape is dropped, though its band is tall enough.
+            Assert.True(vision.ProcessImage(Frame(new[] { 60, 80, 30, 70 }, new[] { 180, 80, 5, 70 }), 320, 240));
+            Assert.Equal(1, vision.targets);
             // A band too short to be tape holds no target.
             Assert.False(vision.ProcessImage(Frame(new[] { 60, 80, 30, 10 }), 320, 240));
             Assert.False(vision.ProcessImage(Frame(), 200, 100));
