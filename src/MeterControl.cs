@@ -155,8 +155,9 @@ namespace SelmeNex
             int y = 0;
 
             // For example, range 0–200 with value 50 gives 0.25. On a 400 px wide panel that fills
-            // 100 px, starting at x = 300 when right to left.
-            double fraction = (_value - _minValue) / (_maxValue - _minValue);
+            // 100 px, starting at x = 300 when right to left. A range with no width shows full,
+            // as the value then stands at its maximum.
+            double fraction = (_maxValue > _minValue) ? (_value - _minValue) / (_maxValue - _minValue) : 1.0;
 
             if (ThunderMeterHorizontal)
             {
@@ -190,7 +191,10 @@ namespace SelmeNex
             // "25.0".
             string pstring = string.Format("{0:N" + _decimalPlaces + "}", percent);
 
-            formGraphics.DrawString(pstring, new Font("Arial", 18), Brushes.Black, ClientRectangle, drawFormat);
+            Font font = new Font("Arial", 18);
+            formGraphics.DrawString(pstring, font, Brushes.Black, ClientRectangle, drawFormat);
+            font.Dispose();
+            drawFormat.Dispose();
 
             formGraphics.Dispose();
         }

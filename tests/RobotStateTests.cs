@@ -120,7 +120,16 @@ namespace SelmeNex.Tests
                 _robot.Put("selmenex_intake", "1");
                 _robot.Put("selmenex_drivereverse", "1");
                 Ui.WaitFor(() => Page<Label>(form, "labelReverseDrive").Visible);
-                Assert.Equal("50", Page<MeterControl>(form, "meterControlPower").Value);
+                MeterControl meter = Page<MeterControl>(form, "meterControlPower");
+                Assert.Equal("50", meter.Value);
+                // A range with no width fills the bar.
+                meter.MinMax(50, 50);
+                using (Bitmap screen = new Bitmap(1, 1))
+                using (Graphics graphics = Graphics.FromImage(screen))
+                {
+                    graphics.CopyFromScreen(meter.PointToScreen(new Point(5, meter.Height / 2)), Point.Empty, new Size(1, 1));
+                    Assert.Equal(Color.Lime.ToArgb(), screen.GetPixel(0, 0).ToArgb());
+                }
                 Assert.Equal(Color.Yellow, Page<Panel>(form, "panelIntake").BackColor);
                 _robot.Put("selmenex_intake", "0");
                 Ui.WaitFor(() => Page<Panel>(form, "panelIntake").BackColor == SystemColors.Control);
