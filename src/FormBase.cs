@@ -307,9 +307,10 @@ namespace SelmeNex
 
         private void SetPcIpAddress()
         {
-            // _teamNumber needs at least four characters, or Substring throws. "1511" gives
-            // "10.15.11".
-            string RobotIpStart = "10." + _teamNumber.Substring(0, 2) + "." + _teamNumber.Substring(2, 2);
+            // The team subnet is 10.TE.AM: "1511" gives "10.15.11." and "254" gives "10.2.54.".
+            int team;
+            int.TryParse(_teamNumber, out team);
+            string RobotIpStart = "10." + (team / 100) + "." + (team % 100) + ".";
             string PcIpAddress = FindIpAddress(RobotIpStart);
             if (PcIpAddress == null)
             {

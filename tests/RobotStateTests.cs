@@ -167,6 +167,15 @@ namespace SelmeNex.Tests
                     .Select(a => a.Address.ToString()).ToArray();
                 Assert.Contains(_robot.Get("selmenex_ip"), addresses);
             });
+            // A team number of three digits is published too.
+            _robot.Put("selmenex_ip", "");
+            Settings.Default.Team = "254";
+            Settings.Default.Save();
+            Ui.Run(form =>
+            {
+                Robot.Connect(form);
+                Ui.WaitFor(() => _robot.Get("selmenex_ip") != "");
+            }, false);
         }
     }
 }
