@@ -1815,7 +1815,9 @@ namespace SelmeNex
                 bool update;
                 // New rows are turned into points under the lock even when not updating live. The
                 // chart is then redrawn once after the capture stops.
-                lock (_chartLock) { update = ChartCheckForUpdate(); }
+                // The drawn model's SyncRoot is held too, since OxyPlot updates and renders the
+                // model under it.
+                lock (_chartLock) lock (plotChart.Model == null ? _chartLock : plotChart.Model.SyncRoot) { update = ChartCheckForUpdate(); }
                 if (update && _chartUpdateLive)
                     (obj as BackgroundWorker).ReportProgress(0);
             }
@@ -1901,154 +1903,159 @@ namespace SelmeNex
         // must run as fast as needed since plot cannot support threading
         private void ChartFill()
         {
-            List<double> plotMinValues = null;
-            List<double> plotMaxValues = null;
-            string[] plotLabels = null;
-            string[] plotCenters = null;
-            List<OxyPlot.Axes.LinearAxis> plotAxes = new List<OxyPlot.Axes.LinearAxis>();
-            int plotLeft = 0;
-            int plotBottom = 0;
-            int plotSeriesCount = _chartSeries.Count;
-
-            // clear all to recover memory and handles
-            if (plotChart.Model != null)
+            // The worker adds series and points under the chart lock, so they are read here
+            // under it too.
+            lock (_chartLock)
             {
-                // Series are cleared before the old model is dropped because the same LineSeries
-                // objects are added to the new model below, and OxyPlot refuses a series that
-                // still belongs to another model.
-                plotChart.Model.Series.Clear();
-                plotChart.Model.Axes.Clear();
-                plotChart.Model = null;
-            }
+                List<double> plotMinValues = null;
+                List<double> plotMaxValues = null;
+                string[] plotLabels = null;
+                string[] plotCenters = null;
+                List<OxyPlot.Axes.LinearAxis> plotAxes = new List<OxyPlot.Axes.LinearAxis>();
+                int plotLeft = 0;
+                int plotBottom = 0;
+                int plotSeriesCount = _chartSeries.Count;
 
-            // generate axes
-            OxyPlot.PlotModel plotModel = new OxyPlot.PlotModel();
-            plotMinValues = ChartConvertValues(_plotMinValues, 0);
-            // Min/max scaling is used only when both lists parse, have the same nonzero length,
-            // and, once data exists, hold one X entry plus one entry per series. Before any data
-            // arrives, the series count is taken from the min list so the axes can be drawn early.
-            if (plotMinValues != null)
-            {
-                plotMaxValues = ChartConvertValues(_plotMaxValues, 0);
-                if (plotMaxValues == null) plotMinValues = null;
-                else if (plotMinValues.Count != plotMaxValues.Count ||
-                         plotMinValues.Count == 0 ||
-                         (plotSeriesCount > 0 && plotMinValues.Count != plotSeriesCount + 1))
+                // clear all to recover memory and handles
+                if (plotChart.Model != null)
                 {
-                    plotMaxValues = plotMinValues = null;
+                    // Series are cleared before the old model is dropped because the same LineSeries
+                    // objects are added to the new model below, and OxyPlot refuses a series that
+                    // still belongs to another model.
+                    plotChart.Model.Series.Clear();
+                    plotChart.Model.Axes.Clear();
+                    plotChart.Model = null;
                 }
-                else if (plotSeriesCount == 0 && plotMinValues.Count > 0)
-                    plotSeriesCount = plotMinValues.Count - 1;
-            }
-            if (plotSeriesCount < 1) return;
-            if (!string.IsNullOrEmpty(_plotLabs))
-            {
-                plotLabels = _plotLabs.Split(_separator);
-                // Labels and centers are ignored unless they have one entry for X plus one per
-                // series. Entry 0 belongs to the X axis.
-                if (plotLabels.Length != plotSeriesCount + 1) plotLabels = null;
-            }
-            if (!string.IsNullOrEmpty(_plotCtrs))
-            {
-                plotCenters = _plotCtrs.Split(_separator);
-                if (plotCenters.Length != plotSeriesCount + 1) plotCenters = null;
-            }
 
-            // main axis : always "X"
-            OxyPlot.Axes.LinearAxis linearAxis = new OxyPlot.Axes.LinearAxis();
-            linearAxis.Key = "X";
-            linearAxis.Position = OxyPlot.Axes.AxisPosition.Bottom;
-            if (_chartSeries.Count < 1 || _chartSeries[0].Points.Count < 1)
-            {
-                linearAxis.Minimum = 0;
-                linearAxis.Maximum = _chartTimeToView;
-            }
-            else
-            {
-                linearAxis.Minimum = _chartSeries[0].Points[0].X;
-                linearAxis.Maximum = _chartSeries[0].Points[_chartSeries[0].Points.Count - 1].X;
-                if (linearAxis.Maximum < _chartTimeToView) linearAxis.Maximum = _chartTimeToView;
-            }
-            if (plotLabels != null)
-            {
-                plotBottom += 20;
-                linearAxis.Title = plotLabels[0];
-            }
-            plotModel.Axes.Add(linearAxis);
-
-            // remaining axes : must be manually adjusted for
-            for (int i = 1; i <= plotSeriesCount; i++)
-            {
-                linearAxis = new OxyPlot.Axes.LinearAxis();
-                linearAxis.Key = i.ToString();
-                linearAxis.Position = OxyPlot.Axes.AxisPosition.Left;
-                // A higher tier sits further from the plot, so series 1 gets the outermost left
-                // axis. Each axis adds 40 pixels of left margin. Example: 3 series give a margin
-                // of 120.
-                linearAxis.PositionTier = plotSeriesCount - i;
-                linearAxis.AxisDistance = 10;
-                // The six colours repeat from series 7 on. Axis and series use the same index, so
-                // they match.
-                linearAxis.TextColor = _chartColors[(i - 1) % _chartColors.Length];
-                linearAxis.TicklineColor = linearAxis.TextColor;
-                linearAxis.TitleColor = linearAxis.TextColor;
-                if (plotMinValues != null && plotMaxValues != null)
+                // generate axes
+                OxyPlot.PlotModel plotModel = new OxyPlot.PlotModel();
+                plotMinValues = ChartConvertValues(_plotMinValues, 0);
+                // Min/max scaling is used only when both lists parse, have the same nonzero length,
+                // and, once data exists, hold one X entry plus one entry per series. Before any data
+                // arrives, the series count is taken from the min list so the axes can be drawn early.
+                if (plotMinValues != null)
                 {
-                    linearAxis.Minimum = plotMinValues[i];
-                    linearAxis.Maximum = plotMaxValues[i];
-                    // "1" in the center list draws an extra gridline at zero in the axis colour.
-                    // This only applies when min/max scaling is in effect.
-                    if (plotCenters != null && plotCenters[i] == "1") // center = it has to be big enough for user to see
+                    plotMaxValues = ChartConvertValues(_plotMaxValues, 0);
+                    if (plotMaxValues == null) plotMinValues = null;
+                    else if (plotMinValues.Count != plotMaxValues.Count ||
+                             plotMinValues.Count == 0 ||
+                             (plotSeriesCount > 0 && plotMinValues.Count != plotSeriesCount + 1))
                     {
-                        linearAxis.ExtraGridlines = new double[] { 0 };
-                        linearAxis.ExtraGridlineColor = linearAxis.TextColor;
+                        plotMaxValues = plotMinValues = null;
                     }
+                    else if (plotSeriesCount == 0 && plotMinValues.Count > 0)
+                        plotSeriesCount = plotMinValues.Count - 1;
+                }
+                if (plotSeriesCount < 1) return;
+                if (!string.IsNullOrEmpty(_plotLabs))
+                {
+                    plotLabels = _plotLabs.Split(_separator);
+                    // Labels and centers are ignored unless they have one entry for X plus one per
+                    // series. Entry 0 belongs to the X axis.
+                    if (plotLabels.Length != plotSeriesCount + 1) plotLabels = null;
+                }
+                if (!string.IsNullOrEmpty(_plotCtrs))
+                {
+                    plotCenters = _plotCtrs.Split(_separator);
+                    if (plotCenters.Length != plotSeriesCount + 1) plotCenters = null;
                 }
 
-                plotLeft += (int)(30 + linearAxis.AxisDistance);
-                plotModel.Axes.Add(linearAxis);
-                plotAxes.Add(linearAxis);
-            }
-            // The bottom margin grows by 20 when the X axis has a label.
-            plotModel.PlotMargins = new OxyPlot.OxyThickness(plotLeft, 10, 10, plotBottom + 30);
-
-            // bind data to series and plot areas
-            for (int i = 0; i < _chartSeries.Count; i++)
-            {
-                _chartSeries[i].XAxisKey = "X";
-                _chartSeries[i].YAxisKey = (i + 1).ToString();
-                _chartSeries[i].Color = _chartColors[i % _chartColors.Length];
-                if (plotLabels != null) _chartSeries[i].Title = plotLabels[i + 1];
-                plotModel.Series.Add(_chartSeries[i]);
-            }
-
-            // resize plot area so that a small history is always available to user
-            double width = _chartTimeToView;
-            if (_chartSeries.Count > 0 && _chartSeries[0].Points.Count > 0)
-            {
-                width = _chartSeries[0].Points[_chartSeries[0].Points.Count - 1].X;
-                if (width < _chartTimeToView) width = _chartTimeToView;
-            }
-            plotChart.Model = plotModel;
-            // Scales the plot so that _chartTimeToView units of X fill the visible panel, and the
-            // panel scrolls over the rest. Example: panel 1236 wide, view 10, last X 25 gives 25 *
-            // 1234 / 10 = 3085 pixels.
-            plotChart.Width = (int)(width * ((double)(panelChart.Width - 2) / (double)_chartTimeToView));
-            plotChart.Height = panelChart.Height - 24;
-            plotChart.Model.ResetAllAxes();
-
-            if (_chartAutoScroll)
-            {
-                // A 1x1 control docked to the right edge is scrolled into view and then detached,
-                // which scrolls the panel to its right end so the newest points show.
-                using (Control c = new Control())
+                // main axis : always "X"
+                OxyPlot.Axes.LinearAxis linearAxis = new OxyPlot.Axes.LinearAxis();
+                linearAxis.Key = "X";
+                linearAxis.Position = OxyPlot.Axes.AxisPosition.Bottom;
+                if (_chartSeries.Count < 1 || _chartSeries[0].Points.Count < 1)
                 {
-                    c.Parent = panelChart;
-                    c.Height = 1;
-                    c.Width = 1;
-                    c.Dock = DockStyle.Right;
-                    panelChart.ScrollControlIntoView(c);
-                    c.Parent = null;
+                    linearAxis.Minimum = 0;
+                    linearAxis.Maximum = _chartTimeToView;
+                }
+                else
+                {
+                    linearAxis.Minimum = _chartSeries[0].Points[0].X;
+                    linearAxis.Maximum = _chartSeries[0].Points[_chartSeries[0].Points.Count - 1].X;
+                    if (linearAxis.Maximum < _chartTimeToView) linearAxis.Maximum = _chartTimeToView;
+                }
+                if (plotLabels != null)
+                {
+                    plotBottom += 20;
+                    linearAxis.Title = plotLabels[0];
+                }
+                plotModel.Axes.Add(linearAxis);
+
+                // remaining axes : must be manually adjusted for
+                for (int i = 1; i <= plotSeriesCount; i++)
+                {
+                    linearAxis = new OxyPlot.Axes.LinearAxis();
+                    linearAxis.Key = i.ToString();
+                    linearAxis.Position = OxyPlot.Axes.AxisPosition.Left;
+                    // A higher tier sits further from the plot, so series 1 gets the outermost left
+                    // axis. Each axis adds 40 pixels of left margin. Example: 3 series give a margin
+                    // of 120.
+                    linearAxis.PositionTier = plotSeriesCount - i;
+                    linearAxis.AxisDistance = 10;
+                    // The six colours repeat from series 7 on. Axis and series use the same index, so
+                    // they match.
+                    linearAxis.TextColor = _chartColors[(i - 1) % _chartColors.Length];
+                    linearAxis.TicklineColor = linearAxis.TextColor;
+                    linearAxis.TitleColor = linearAxis.TextColor;
+                    if (plotMinValues != null && plotMaxValues != null)
+                    {
+                        linearAxis.Minimum = plotMinValues[i];
+                        linearAxis.Maximum = plotMaxValues[i];
+                        // "1" in the center list draws an extra gridline at zero in the axis colour.
+                        // This only applies when min/max scaling is in effect.
+                        if (plotCenters != null && plotCenters[i] == "1") // center = it has to be big enough for user to see
+                        {
+                            linearAxis.ExtraGridlines = new double[] { 0 };
+                            linearAxis.ExtraGridlineColor = linearAxis.TextColor;
+                        }
+                    }
+
+                    plotLeft += (int)(30 + linearAxis.AxisDistance);
+                    plotModel.Axes.Add(linearAxis);
+                    plotAxes.Add(linearAxis);
+                }
+                // The bottom margin grows by 20 when the X axis has a label.
+                plotModel.PlotMargins = new OxyPlot.OxyThickness(plotLeft, 10, 10, plotBottom + 30);
+
+                // bind data to series and plot areas
+                for (int i = 0; i < _chartSeries.Count; i++)
+                {
+                    _chartSeries[i].XAxisKey = "X";
+                    _chartSeries[i].YAxisKey = (i + 1).ToString();
+                    _chartSeries[i].Color = _chartColors[i % _chartColors.Length];
+                    if (plotLabels != null) _chartSeries[i].Title = plotLabels[i + 1];
+                    plotModel.Series.Add(_chartSeries[i]);
+                }
+
+                // resize plot area so that a small history is always available to user
+                double width = _chartTimeToView;
+                if (_chartSeries.Count > 0 && _chartSeries[0].Points.Count > 0)
+                {
+                    width = _chartSeries[0].Points[_chartSeries[0].Points.Count - 1].X;
+                    if (width < _chartTimeToView) width = _chartTimeToView;
+                }
+                plotChart.Model = plotModel;
+                // Scales the plot so that _chartTimeToView units of X fill the visible panel, and the
+                // panel scrolls over the rest. Example: panel 1236 wide, view 10, last X 25 gives 25 *
+                // 1234 / 10 = 3085 pixels.
+                plotChart.Width = (int)(width * ((double)(panelChart.Width - 2) / (double)_chartTimeToView));
+                plotChart.Height = panelChart.Height - 24;
+                plotChart.Model.ResetAllAxes();
+
+                if (_chartAutoScroll)
+                {
+                    // A 1x1 control docked to the right edge is scrolled into view and then detached,
+                    // which scrolls the panel to its right end so the newest points show.
+                    using (Control c = new Control())
+                    {
+                        c.Parent = panelChart;
+                        c.Height = 1;
+                        c.Width = 1;
+                        c.Dock = DockStyle.Right;
+                        panelChart.ScrollControlIntoView(c);
+                        c.Parent = null;
+                    }
                 }
             }
         }

@@ -76,6 +76,32 @@ namespace SelmeNex.Tests
         }
 
         [Fact]
+        public void NoPointIsAddedWhileTheChartIsDrawn()
+        {
+            Ui.Run(form =>
+            {
+                PlotView plot = Ui.Field<PlotView>(form, "plotChart");
+                StartCapture(form);
+                _robot.Put("arm_plot", "1,2,3");
+                Ui.WaitFor(() => plot.Model != null && plot.Model.Series.Count == 2 && Points(plot, 0).Length == 1);
+                // OxyPlot draws under the model's SyncRoot; this holds it as a drawing would.
+                int[] counts = null;
+                System.Threading.Tasks.Task drawing = System.Threading.Tasks.Task.Run(() =>
+                {
+                    lock (plot.Model.SyncRoot)
+                    {
+                        _robot.Put("arm_plot", "2,4,1");
+                        System.Threading.Thread.Sleep(1000);
+                        counts = new[] { Points(plot, 0).Length, Points(plot, 1).Length };
+                    }
+                });
+                Ui.WaitFor(() => drawing.IsCompleted);
+                Assert.Equal(new[] { 1, 1 }, counts);
+                Ui.WaitFor(() => Points(plot, 0).Length == 2);
+            });
+        }
+
+        [Fact]
         public void SavesTheEntireChartOrTheScreenAsPng()
         {
             string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
