@@ -1575,9 +1575,14 @@ namespace SelmeNex
                     serialPort.Open();
                     serialPort.Write(S[0]);
                     serialPort.Close();
+                    labelLightStatus.Text = "";
 
-                    Settings.Default.LightPattern = S[0];
-                    Settings.Default.Save();
+                    // The battery command is not the user's pattern, so it is not saved.
+                    if (_powerStatus != PowerLineStatus.Offline)
+                    {
+                        Settings.Default.LightPattern = S[0];
+                        Settings.Default.Save();
+                    }
                 }
             }
             catch
@@ -1585,6 +1590,7 @@ namespace SelmeNex
                 // no timeout for this operation
                 if (serialPort != null && serialPort.IsOpen)
                     serialPort.Close();
+                labelLightStatus.Text = "could not write the light pattern";
             }
         }
 
@@ -1783,8 +1789,8 @@ namespace SelmeNex
                     System.Threading.Thread.Sleep(500);
                     using (Bitmap bm = new Bitmap(Width, Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb))
                     {
-                        Graphics gr = Graphics.FromImage(bm);
-                        gr.CopyFromScreen(Left, Top, 0, 0, new Size(Width, Height), CopyPixelOperation.SourceCopy);
+                        using (Graphics gr = Graphics.FromImage(bm))
+                            gr.CopyFromScreen(Left, Top, 0, 0, new Size(Width, Height), CopyPixelOperation.SourceCopy);
                         bm.Save(fn, System.Drawing.Imaging.ImageFormat.Png);
                     }
                 }
@@ -2068,15 +2074,17 @@ namespace SelmeNex
 
             // aux controller
             Uri location = new Uri(Assembly.GetEntryAssembly().GetName().CodeBase);
-            string dir = new FileInfo(location.AbsolutePath).Directory.FullName;
+            string dir = new FileInfo(location.LocalPath).Directory.FullName;
             string FullFileName = Path.Combine(dir, "ControlsAux.png");
             if (File.Exists(FullFileName))
             {
                 try
                 {
+                    // The picture is copied, since an image read from a stream needs that stream open.
                     using (FileStream fs = new FileStream(FullFileName, FileMode.Open, FileAccess.Read))
+                    using (Image image = Image.FromStream(fs))
                     {
-                        auxImage = Image.FromStream(fs);
+                        auxImage = new Bitmap(image);
                         fs.Close();
                     }
                 }
@@ -2091,8 +2099,9 @@ namespace SelmeNex
                 try
                 {
                     using (FileStream fs = new FileStream(FullFileName, FileMode.Open, FileAccess.Read))
+                    using (Image image = Image.FromStream(fs))
                     {
-                        driverImage = Image.FromStream(fs);
+                        driverImage = new Bitmap(image);
                         fs.Close();
                     }
                 }
