@@ -105,13 +105,13 @@ namespace SelmeNex
             try
             {
                 // If the value is null, make it an empty string instead
-                _networkTable.PutString(key, value == null ? "" : (string)value);
+                _networkTable.PutString(key, value == null ? "" : value);
                 _lastError = "";
                 return true;
             }
             catch (Exception ex)
             {
-                _lastError = "PutString Failed:\r\n" + ex.Message.ToString();
+                _lastError = "PutString Failed:\r\n" + ex.Message;
                 return false;
             }
         }
@@ -139,7 +139,7 @@ namespace SelmeNex
             }
             catch (Exception ex)
             {
-                _lastError = "GetString Failed:\r\n" + ex.Message.ToString();
+                _lastError = "GetString Failed:\r\n" + ex.Message;
                 value = defaultValue;
                 return false;
             }
@@ -188,7 +188,7 @@ namespace SelmeNex
             }
             catch (Exception ex)
             {
-                _lastError = "PutSNumber Failed:\r\n" + ex.Message.ToString();
+                _lastError = "PutSNumber Failed:\r\n" + ex.Message;
                 return false;
             }
         }
@@ -216,7 +216,7 @@ namespace SelmeNex
             }
             catch (Exception ex)
             {
-                _lastError = "GetNumber Failed:\r\n" + ex.Message.ToString();
+                _lastError = "GetNumber Failed:\r\n" + ex.Message;
                 value = defaultValue;
                 return false;
             }
@@ -402,9 +402,6 @@ namespace SelmeNex
                         _restart = false;
                         Disconnect();
                     }
-                    else
-                    {
-                    }
                     continue;
                 }
 
@@ -510,11 +507,11 @@ namespace SelmeNex
                     {
                         // Numbers are shown without an exponent and without trailing zeros, so
                         // 2.50 shows as "2.5" and 3.0 as "3".
-                        _delegate((string)key, ValueToString((double)value));
+                        _delegate(key, ValueToString((double)value));
                     }
                     else
                     {
-                        _delegate((string)key, value.ToString());
+                        _delegate(key, value.ToString());
                     }
                 }
              }
