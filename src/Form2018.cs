@@ -73,7 +73,7 @@ namespace SelmeNex
                     }
                     break;
                 // Capture the first get of value on connect so we don't write it to the network table on startup
-                case "$connected$":
+                case DashboardNetworkTable.Connected:
                     // The flag limits this to the first connect, so later reconnects do not resend
                     // the delay. The base call below still runs the normal connect handling.
                     if (!autoDelayWritten)

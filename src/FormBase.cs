@@ -198,7 +198,7 @@ namespace SelmeNex
         {
             switch (key)
             {
-                case "$connected$":
+                case DashboardNetworkTable.Connected:
                     _autoMode.Connected();
                     if (_panelConnected != null)
                     {
@@ -212,7 +212,7 @@ namespace SelmeNex
                     // differ between connections.
                     SetPcIpAddress();
                     break;
-                case "$disconnected$":
+                case DashboardNetworkTable.Disconnected:
                     if (_panelConnected != null)
                     {
                         _panelConnected.BackColor = Color.Red;
