@@ -175,11 +175,11 @@ namespace SelmeNex
         {
             try
             {
-                Assembly _assembly = Assembly.GetExecutingAssembly();
+                Assembly assembly = Assembly.GetExecutingAssembly();
                 // Resource names are namespace + "._" + year + "." + file, e.g.
                 // "SelmeNex._2018.ControlsAux.png".
-                Stream _imageStream = _assembly.GetManifestResourceStream("SelmeNex._" + year + "." + filename);
-                return new Bitmap(_imageStream);
+                Stream imageStream = assembly.GetManifestResourceStream("SelmeNex._" + year + "." + filename);
+                return new Bitmap(imageStream);
             }
             catch
             {

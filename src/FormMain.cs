@@ -78,7 +78,7 @@ namespace SelmeNex
 
         public FormMain()
         {
-            string[] _robotYears = { "2018", "2017", "2016", "2015" };
+            string[] robotYears = { "2018", "2017", "2016", "2015" };
 
             string[] args = Environment.GetCommandLineArgs();
             // Server mode needs exactly one argument, "-RunAsServer". It skips the lights and
@@ -88,25 +88,25 @@ namespace SelmeNex
             InitializeComponent();
             Settings.Default.Reload();
 
-            string Robot = Settings.Default.Year;
-            if (string.IsNullOrEmpty(Robot)) Robot = _robotYears[0];
+            string robotYear = Settings.Default.Year;
+            if (string.IsNullOrEmpty(robotYear)) robotYear = robotYears[0];
 
-            string TeamNumber = Settings.Default.Team;
-            if (string.IsNullOrEmpty(TeamNumber)) TeamNumber = "1511";
+            string teamNumber = Settings.Default.Team;
+            if (string.IsNullOrEmpty(teamNumber)) teamNumber = "1511";
 
-            Text = "SelmeNex " + Robot + ": " + TeamNumber;
+            Text = "SelmeNex " + robotYear + ": " + teamNumber;
 
-            foreach (string years in _robotYears)
-                comboBoxYear.Items.Add(years);
-            comboBoxYear.SelectedItem = Robot;
-            textBoxTeam.Text = TeamNumber;
+            foreach (string year in robotYears)
+                comboBoxYear.Items.Add(year);
+            comboBoxYear.SelectedItem = robotYear;
+            textBoxTeam.Text = teamNumber;
 
             // The season page is found by name. Example: year "2018" loads
             // SelmeNex.Form2018. An unknown year leaves only the Settings tab.
-            _formBase = (FormBase)Assembly.GetExecutingAssembly().CreateInstance("SelmeNex.Form" + Robot);
+            _formBase = (FormBase)Assembly.GetExecutingAssembly().CreateInstance("SelmeNex.Form" + robotYear);
             if (_formBase == null)
             {
-                MessageBox.Show("Could not find the form for year: " + Robot);
+                MessageBox.Show("Could not find the form for year: " + robotYear);
                 tabControlDashboard.TabPages.Clear();
                 tabControlDashboard.TabPages.Add(tabPageSettings);
                 return;
@@ -121,7 +121,7 @@ namespace SelmeNex
             page.SizeChanged += PageForm_SizeChanged;
             page.Text = _formBase.Text;
             page.Controls.Add(_formBase);
-            _formBase.TeamNumber = TeamNumber;
+            _formBase.TeamNumber = teamNumber;
 
             tabControlDashboard.TabPages.Clear();
             tabControlDashboard.TabPages.Add(page);
@@ -218,8 +218,7 @@ namespace SelmeNex
             // Settings are saved first, so the new instance builds the newly chosen season page.
             // This copy then closes.
             Process process = new Process();
-            string cb = Assembly.GetEntryAssembly().Location;
-            process.StartInfo = new ProcessStartInfo(cb);
+            process.StartInfo = new ProcessStartInfo(Assembly.GetEntryAssembly().Location);
             process.Start();
             Close();
         }
@@ -337,10 +336,9 @@ namespace SelmeNex
         private void buttonNetTblStart_Click(object sender, EventArgs e)
         {
             _serverProcess = new Process();
-            string fn = Environment.GetCommandLineArgs()[0];
             // A second copy of this program runs as the table host. This copy then connects to it
             // on the local machine.
-            _serverProcess.StartInfo = new ProcessStartInfo(fn, "-RunAsServer");
+            _serverProcess.StartInfo = new ProcessStartInfo(Environment.GetCommandLineArgs()[0], "-RunAsServer");
             if (!_serverProcess.Start())
             {
                 MessageBox.Show("Unable to start another dashboard to act like the robot");
@@ -1570,17 +1568,17 @@ namespace SelmeNex
                 {
                     // Only the text before the first " - " is written to the board and saved. The
                     // restore on reload matches list entries by this prefix.
-                    string[] S = pattern.Split(new string[] { " - " }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] parts = pattern.Split(new string[] { " - " }, StringSplitOptions.RemoveEmptyEntries);
                     serialPort = new SerialPort(_port, 115200, Parity.None, 8, StopBits.One);
                     serialPort.Open();
-                    serialPort.Write(S[0]);
+                    serialPort.Write(parts[0]);
                     serialPort.Close();
                     labelLightStatus.Text = "";
 
                     // The battery command is not the user's pattern, so it is not saved.
                     if (_powerStatus != PowerLineStatus.Offline)
                     {
-                        Settings.Default.LightPattern = S[0];
+                        Settings.Default.LightPattern = parts[0];
                         Settings.Default.Save();
                     }
                 }
@@ -2045,7 +2043,7 @@ namespace SelmeNex
                 // Scales the plot so that _chartTimeToView units of X fill the visible panel, and the
                 // panel scrolls over the rest. Example: panel 1236 wide, view 10, last X 25 gives 25 *
                 // 1234 / 10 = 3085 pixels.
-                plotChart.Width = (int)(width * ((double)(panelChart.Width - 2) / (double)_chartTimeToView));
+                plotChart.Width = (int)(width * ((double)(panelChart.Width - 2) / _chartTimeToView));
                 plotChart.Height = panelChart.Height - 24;
                 plotChart.Model.ResetAllAxes();
 
