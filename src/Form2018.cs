@@ -51,7 +51,7 @@ namespace SelmeNex
             switch (key)
             {
                 case "selmenex_armpos":
-                    meterControlPower.Value = value;
+                    meterControlArm.Value = value;
                     break;
                 case "selmenex_intake":
                     if (value == "1")
@@ -178,7 +178,7 @@ namespace SelmeNex
             this.labelAutoModeRobot = new System.Windows.Forms.Label();
             this.comboBoxAutoMode = new System.Windows.Forms.ComboBox();
             this.labelArmBack = new System.Windows.Forms.Label();
-            this.meterControlPower = new SelmeNex.MeterControl();
+            this.meterControlArm = new SelmeNex.MeterControl();
             this.labelReverseDrive = new System.Windows.Forms.Label();
             this.buttonReset = new System.Windows.Forms.Button();
             this.panelConnected = new System.Windows.Forms.Panel();
@@ -192,7 +192,7 @@ namespace SelmeNex
             this.panelIntake = new System.Windows.Forms.Panel();
             this.labelIntake = new System.Windows.Forms.Label();
             this.textBoxAutoDelay = new System.Windows.Forms.TextBox();
-            this.label1 = new System.Windows.Forms.Label();
+            this.labelAutoDelay = new System.Windows.Forms.Label();
             ((System.ComponentModel.ISupportInitialize)(this.cameraControl)).BeginInit();
             this.SuspendLayout();
             // 
@@ -229,19 +229,19 @@ namespace SelmeNex
             this.labelArmBack.TabIndex = 61;
             this.labelArmBack.Text = "B\r\nA\r\nC\r\nK";
             // 
-            // meterControlPower
+            // meterControlArm
             // 
-            this.meterControlPower.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.meterControlPower.BackColor = System.Drawing.SystemColors.ScrollBar;
-            this.meterControlPower.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            this.meterControlPower.Location = new System.Drawing.Point(833, 41);
-            this.meterControlPower.Name = "meterControlPower";
-            this.meterControlPower.Size = new System.Drawing.Size(363, 88);
-            this.meterControlPower.TabIndex = 60;
-            this.meterControlPower.ThunderDecimalPlaces = 0;
-            this.meterControlPower.ThunderMeterHorizontal = true;
-            this.meterControlPower.ThunderMeterLeftToRight = true;
-            this.meterControlPower.Value = "0";
+            this.meterControlArm.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.meterControlArm.BackColor = System.Drawing.SystemColors.ScrollBar;
+            this.meterControlArm.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            this.meterControlArm.Location = new System.Drawing.Point(833, 41);
+            this.meterControlArm.Name = "meterControlArm";
+            this.meterControlArm.Size = new System.Drawing.Size(363, 88);
+            this.meterControlArm.TabIndex = 60;
+            this.meterControlArm.ThunderDecimalPlaces = 0;
+            this.meterControlArm.ThunderMeterHorizontal = true;
+            this.meterControlArm.ThunderMeterLeftToRight = true;
+            this.meterControlArm.Value = "0";
             // 
             // labelReverseDrive
             // 
@@ -391,16 +391,16 @@ namespace SelmeNex
             this.textBoxAutoDelay.TabIndex = 85;
             this.textBoxAutoDelay.TextChanged += new System.EventHandler(this.textBoxAutoDelay_TextChanged);
             // 
-            // label1
+            // labelAutoDelay
             // 
-            this.label1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.label1.AutoSize = true;
-            this.label1.Font = new System.Drawing.Font("Microsoft Sans Serif", 10F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.label1.Location = new System.Drawing.Point(1106, 366);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(81, 17);
-            this.label1.TabIndex = 86;
-            this.label1.Text = "Auto Delay:";
+            this.labelAutoDelay.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.labelAutoDelay.AutoSize = true;
+            this.labelAutoDelay.Font = new System.Drawing.Font("Microsoft Sans Serif", 10F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.labelAutoDelay.Location = new System.Drawing.Point(1106, 366);
+            this.labelAutoDelay.Name = "labelAutoDelay";
+            this.labelAutoDelay.Size = new System.Drawing.Size(81, 17);
+            this.labelAutoDelay.TabIndex = 86;
+            this.labelAutoDelay.Text = "Auto Delay:";
             // 
             // Form2018
             // 
@@ -408,7 +408,7 @@ namespace SelmeNex
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(1236, 513);
             this.ControlBox = false;
-            this.Controls.Add(this.label1);
+            this.Controls.Add(this.labelAutoDelay);
             this.Controls.Add(this.textBoxAutoDelay);
             this.Controls.Add(this.labelIntake);
             this.Controls.Add(this.panelIntake);
@@ -417,7 +417,7 @@ namespace SelmeNex
             this.Controls.Add(this.labelAutoModeRobot);
             this.Controls.Add(this.comboBoxAutoMode);
             this.Controls.Add(this.labelArmBack);
-            this.Controls.Add(this.meterControlPower);
+            this.Controls.Add(this.meterControlArm);
             this.Controls.Add(this.labelReverseDrive);
             this.Controls.Add(this.buttonReset);
             this.Controls.Add(this.panelConnected);
@@ -446,7 +446,7 @@ namespace SelmeNex
         private System.Windows.Forms.Label labelAutoModeRobot;
         private System.Windows.Forms.ComboBox comboBoxAutoMode;
         private System.Windows.Forms.Label labelArmBack;
-        private SelmeNex.MeterControl meterControlPower;
+        private SelmeNex.MeterControl meterControlArm;
         private System.Windows.Forms.Label labelReverseDrive;
         private System.Windows.Forms.Button buttonReset;
         private System.Windows.Forms.Panel panelConnected;
@@ -460,7 +460,7 @@ namespace SelmeNex
         private System.Windows.Forms.Panel panelIntake;
         private System.Windows.Forms.Label labelIntake;
         private System.Windows.Forms.TextBox textBoxAutoDelay;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label labelAutoDelay;
         private System.ComponentModel.IContainer components = null;
     }
 }

@@ -457,7 +457,7 @@ namespace SelmeNex
             this.tabPageSettings = new System.Windows.Forms.TabPage();
             this.panelNetTbl = new System.Windows.Forms.Panel();
             this.groupBoxNetTbl = new System.Windows.Forms.GroupBox();
-            this.label1 = new System.Windows.Forms.Label();
+            this.labelNetTblCaution = new System.Windows.Forms.Label();
             this.buttonNetTblStart = new System.Windows.Forms.Button();
             this.buttonServer = new System.Windows.Forms.Button();
             this.groupBoxNetTblNum = new System.Windows.Forms.GroupBox();
@@ -740,7 +740,7 @@ namespace SelmeNex
             // 
             // groupBoxNetTbl
             // 
-            this.groupBoxNetTbl.Controls.Add(this.label1);
+            this.groupBoxNetTbl.Controls.Add(this.labelNetTblCaution);
             this.groupBoxNetTbl.Controls.Add(this.buttonNetTblStart);
             this.groupBoxNetTbl.Controls.Add(this.buttonServer);
             this.groupBoxNetTbl.Controls.Add(this.groupBoxNetTblNum);
@@ -754,14 +754,14 @@ namespace SelmeNex
             this.groupBoxNetTbl.Text = "Network Table";
             this.groupBoxNetTbl.Visible = false;
             // 
-            // label1
+            // labelNetTblCaution
             // 
-            this.label1.AutoSize = true;
-            this.label1.Location = new System.Drawing.Point(7, 370);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(243, 13);
-            this.label1.TabIndex = 42;
-            this.label1.Text = "USE THE FOLLOWING WITH EXTREME CARE:";
+            this.labelNetTblCaution.AutoSize = true;
+            this.labelNetTblCaution.Location = new System.Drawing.Point(7, 370);
+            this.labelNetTblCaution.Name = "labelNetTblCaution";
+            this.labelNetTblCaution.Size = new System.Drawing.Size(243, 13);
+            this.labelNetTblCaution.TabIndex = 42;
+            this.labelNetTblCaution.Text = "USE THE FOLLOWING WITH EXTREME CARE:";
             // 
             // buttonNetTblStart
             // 
@@ -1258,7 +1258,7 @@ namespace SelmeNex
         private System.Windows.Forms.Button buttonChartSaveScreen;
         private System.Windows.Forms.Panel panelNetTbl;
         private System.Windows.Forms.Button buttonNetTblStart;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label labelNetTblCaution;
         private System.Windows.Forms.Label labelLightPower;
         private System.Windows.Forms.Button buttonReset;
 

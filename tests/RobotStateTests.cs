@@ -120,7 +120,7 @@ namespace SelmeNex.Tests
                 _robot.Put("selmenex_intake", "1");
                 _robot.Put("selmenex_drivereverse", "1");
                 Ui.WaitFor(() => Page<Label>(form, "labelReverseDrive").Visible);
-                MeterControl meter = Page<MeterControl>(form, "meterControlPower");
+                MeterControl meter = Page<MeterControl>(form, "meterControlArm");
                 Assert.Equal("50", meter.Value);
                 // A range with no width fills the bar.
                 meter.MinMax(50, 50);
