@@ -378,21 +378,20 @@ namespace SelmeNex
 
         /// <summary>
         /// Tightens a target's box to its lit pixels and computes width statistics and edgeLeft.
-        /// Despite their names, wRight collects the smallest left edge and wLeft the largest right
-        /// edge. 641 and -1 start outside any valid column or row.
+        /// 641 and -1 start outside any valid column or row.
         /// </summary>
         private unsafe void FineTune(TARGET_INFO* targetInfo)
         {
             int x, y;
-            int hLeft, hRight, wLeft, wRight, top, bottom;
+            int hLeft, hRight, left, right, top, bottom;
             bool inTarget = false;
 
             ClearArray(histogram);
 
             targetInfo->avgWidth = targetInfo->maxWidth = 0;
 
-            wRight = 640 + 1;
-            wLeft = 0;
+            left = 640 + 1;
+            right = 0;
             top = -1;
             bottom = 0;
 
@@ -423,13 +422,13 @@ namespace SelmeNex
                 }
                 if (inTarget)
                 {
-                    if (hLeft < wRight)
+                    if (hLeft < left)
                     {
-                        wRight = hLeft;
+                        left = hLeft;
                     }
-                    if (hRight > wLeft)
+                    if (hRight > right)
                     {
-                        wLeft = hRight;
+                        right = hRight;
                     }
                     if (top == -1)
                     {
@@ -443,8 +442,8 @@ namespace SelmeNex
                     targetInfo->avgWidth += hRight - hLeft + 1;
                 }
             }
-            targetInfo->left = wRight;
-            targetInfo->right = wLeft;
+            targetInfo->left = left;
+            targetInfo->right = right;
             targetInfo->top = top;
             targetInfo->bottom = bottom;
             // Rows inside top..bottom without lit pixels add nothing to the sum but still count in
@@ -452,15 +451,15 @@ namespace SelmeNex
             // this point.
             targetInfo->avgWidth /= (bottom - top + 1);
 
-            // caclculate edge left
+            // calculate edge left
             x = 0;
             // Only the middle half of the rows is scanned. Example: a height of 40 gives a quarter
             // of 10, so rows top + 10 through bottom - 10 are compared.
             y = (targetInfo->bottom - targetInfo->top + 1) >> 2;
-            wRight = targetInfo->bottom - y;
+            int lastRow = targetInfo->bottom - y;
             y += targetInfo->top;
             hLeft = histogram[y];
-            while (y <= wRight)
+            while (y <= lastRow)
             {
                 // A row whose left edge moves right subtracts one, and a move left adds one. A
                 // positive result means the left outline runs leftward going down.
@@ -485,7 +484,7 @@ namespace SelmeNex
         private unsafe void CalcHeightAndTopEdge(TARGET_INFO* targetInfo)
         {
             int x, y;
-            int hTop = 0, wBottom = 0;
+            int hTop = 0, hBottom = 0;
             bool inRow = false;
 
             targetInfo->avgHeight = 0;
@@ -507,32 +506,32 @@ namespace SelmeNex
                                 hTop = y;
                                 histogram[x] = y;
                             }
-                            wBottom = y;
+                            hBottom = y;
                             inRow = true;
                         }
                     }
                 }
                 if (inRow)
                 {
-                    if (wBottom - hTop + 1 > targetInfo->maxHeight)
+                    if (hBottom - hTop + 1 > targetInfo->maxHeight)
                     {
-                        targetInfo->maxHeight = wBottom - hTop + 1;
+                        targetInfo->maxHeight = hBottom - hTop + 1;
                     }
-                    targetInfo->avgHeight += wBottom - hTop + 1;
+                    targetInfo->avgHeight += hBottom - hTop + 1;
                 }
             }
             targetInfo->avgHeight /= (targetInfo->right - targetInfo->left + 1);
 
-            // caclculate edge top
+            // calculate edge top
             y = 0;
             // Uses the middle half of the columns, as for edgeLeft. A top edge that moves down
             // going right adds one, so a positive edgeTop means the top slopes downward to the
             // right.
             x = (targetInfo->right - targetInfo->left + 1) >> 2;
-            wBottom = targetInfo->right - x;
+            int lastColumn = targetInfo->right - x;
             x += targetInfo->left;
             hTop = histogram[x];
-            while (x <= wBottom)
+            while (x <= lastColumn)
             {
                 if (histogram[x] > hTop)
                 {
@@ -585,7 +584,7 @@ namespace SelmeNex
                 // Gaps narrower than half the band height count as part of the same target.
                 // Example: a 40-row band gives 20, so a run starting at column 115 after a target
                 // ending at column 100 is merged.
-                int wtarget = (rowInfo[row].bottom - rowInfo[row].top + 1) >> 1;
+                int mergeGap = (rowInfo[row].bottom - rowInfo[row].top + 1) >> 1;
 
                 x = 0;
                 while ((x < _imageWidth) && (targets < MAX_TARGETS))
@@ -633,7 +632,7 @@ namespace SelmeNex
                     // current band can merge, since targetFirstInRow bounds the check.
                     if (targets > targetFirstInRow)
                     {
-                        if (targetInfo[targets].left < targetInfo[targets - 1].right + wtarget)
+                        if (targetInfo[targets].left < targetInfo[targets - 1].right + mergeGap)
                         {
                             --targets;
                         }
