@@ -151,6 +151,9 @@ namespace SelmeNex
             }
             else
             {
+                // The window's handle is made first, so that updates from a robot that answers at
+                // once are posted to the UI thread like all later ones.
+                CreateHandle();
                 DashboardNetworkTable.Start(_formBase.RobotIpAddress, NetworkTableDelegate, true);
                 _formBase.Start();
             }
